@@ -48,4 +48,39 @@ public abstract class Play
     protected static GameObject Obj(string path) => Program.Find(path);
 
     protected static T Get<T>(string path) => Program.Find(path).GetComponent<T>();
+
+    protected static Transform Ball => Program.Find("World/Sphere").transform;
+
+    /// <summary>
+    /// Runs frames until done holds, at most max; the frames it took.
+    /// </summary>
+    protected static int RunUntil(Func<bool> done, int max = 600)
+    {
+        int frames = 0;
+        while (!done())
+        {
+            Assert.True(frames++ < max, "not within " + max + " frames");
+            Engine.Frame();
+        }
+        return frames;
+    }
+
+    protected static void Hold(string button, int frames)
+    {
+        Do("press Canvas/GamePanel/" + button, "run " + frames, "release Canvas/GamePanel/" + button);
+    }
+
+    /// <summary>
+    /// Opens a switch, turns with each key given, and moves the ball into the selected copy once
+    /// control is back.
+    /// </summary>
+    protected static void Switch(params string[] keys)
+    {
+        Do("click Canvas/GamePanel/tapBtn", "run 70");
+        foreach (string key in keys)
+        {
+            Do("key " + key, "run 30");
+        }
+        Do("click Canvas/GamePanel/tapBtn", "run 70");
+    }
 }
