@@ -21,13 +21,16 @@ public class RestartController : MonoBehaviour
             curTime += Time.deltaTime;
             if (curTime <= endTime)
             {
-                // Reacts only when the death flag changes, so one death schedules only one SetDead
-                // call.
+                // Follows the death flag and schedules SetDead only when it turns on, so one death
+                // is counted once.
                 if (isDead != SphereMovement.isDeading)
                 {
                     isDead = SphereMovement.isDeading;
                     // The one-second delay matches the death animation length in SphereMovement.
-                    Invoke("SetDead", 1.0f);
+                    if (isDead)
+                    {
+                        Invoke("SetDead", 1.0f);
+                    }
 
                 }
             }
@@ -63,8 +66,6 @@ public class RestartController : MonoBehaviour
 
     public void SetDead()
     {
-        isDead = false;
-
         deadingNum++;
 
         Debug.LogError("死亡次数: " + deadingNum);
