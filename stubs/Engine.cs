@@ -223,7 +223,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
-        public static float time;
+        internal static float time;
         public static float deltaTime => Engine.step * timeScale;
         public static float unscaledDeltaTime => Engine.step;
     }

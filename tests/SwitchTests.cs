@@ -23,10 +23,16 @@ public class SwitchTests : Play
 
     static Material Copy(int space) => Get<MeshRenderer>("World/空间" + space).sharedMaterial;
 
-    static void Turned(float yaw)
+    /// <summary>
+    /// Turns with a key or switch button; the rig then stands at yaw and tapBtn shows the selected
+    /// copy's colour.
+    /// </summary>
+    static void Turn(string command, float yaw, Color tap)
     {
+        Do(command, "run 30");
         float off = Math.Abs(((Obj("World").transform.localEulerAngles.y - yaw) % 360 + 540) % 360 - 180);
         Assert.True(off < 2, "rig is off by " + off);
+        Assert.Equal(tap, Tap);
     }
 
     [Fact]
@@ -56,18 +62,12 @@ public class SwitchTests : Play
         Start(2);
         Do("run 40");
         Hold("rightBtn", 23);
-        Do("click Canvas/GamePanel/tapBtn", "run 70", "key D", "run 30");
-        Turned(270);
-        Assert.Equal(blue, Tap);
-        Do("click Canvas/GamePanel/rigthSwitchBtn", "run 30");
-        Turned(180);
-        Assert.Equal(green, Tap);
-        Do("click Canvas/GamePanel/leftSwitchBtn", "run 30", "key A", "run 30");
-        Turned(0);
-        Assert.Equal(red, Tap);
-        Do("key A", "run 30");
-        Turned(90);
-        Assert.Equal(green, Tap);
+        Do("click Canvas/GamePanel/tapBtn", "run 70");
+        Turn("key D", 270, blue);
+        Turn("click Canvas/GamePanel/rigthSwitchBtn", 180, green);
+        Turn("click Canvas/GamePanel/leftSwitchBtn", 270, blue);
+        Turn("key A", 0, red);
+        Turn("key A", 90, green);
         Assert.True(Get<Button>("Canvas/GamePanel/tapBtn").interactable);
     }
 
