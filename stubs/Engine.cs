@@ -46,7 +46,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour script in Running())
             {
-                if (script.gameObject.activeInHierarchy && script.enabled && script.started && scene.Contains(script.gameObject))
+                if (script.gameObject.activeInHierarchy && script.enabled && script.started)
                 {
                     Send(script, "Update");
                 }
