@@ -25,12 +25,12 @@ public static class Program
     }
 
     /// <summary>
-    /// The save file lands in folder, as folder/JsonData.Json.
+    /// persistentDataPath is folder, with no separator at its end, as in Unity.
     /// </summary>
     public static void Start(string folder, int scene)
     {
         Scenes.Register();
-        Application.persistentDataPath = Path.GetFullPath(folder) + Path.DirectorySeparatorChar;
+        Application.persistentDataPath = Path.GetFullPath(folder);
         SceneManager.LoadSceneAsync(scene);
         Engine.Frame();
         Engine.Frame();

@@ -175,7 +175,7 @@ public class MainUIManager : MonoBehaviour
 	{
 		Debug.Log("LoadByJson()");
 		//创建JSON文件的路径
-		string path = Application.persistentDataPath + "JsonData.Json";
+		string path = Path.Combine(Application.persistentDataPath, "JsonData.Json");
 
 		//判断文件是否存在
 		if (File.Exists(path))
@@ -213,7 +213,7 @@ public class MainUIManager : MonoBehaviour
 	void SaveByJson()
 	{
 		//文件信息
-		FileInfo file = new FileInfo(Application.persistentDataPath + "JsonData.Json");
+		FileInfo file = new FileInfo(Path.Combine(Application.persistentDataPath, "JsonData.Json"));
 
 		
 

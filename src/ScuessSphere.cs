@@ -79,8 +79,8 @@ public class ScuessSphere : MonoBehaviour
         isStopMove = true;
 
         // Saves the next level's offset, which matches LoadLevel's menu index + n only when the
-        // menu is build index 0.
-        SaveByJson(SceneManager.GetActiveScene().buildIndex+1);
+        // menu is build index 0; replaying an earlier level keeps the higher level reached.
+        SaveByJson(Mathf.Max(MainUIManager.curMaxLevel, SceneManager.GetActiveScene().buildIndex+1));
 
 
     }
@@ -92,7 +92,7 @@ public class ScuessSphere : MonoBehaviour
     void SaveByJson(int value)
     {
         //文件信息
-        FileInfo file = new FileInfo(Application.persistentDataPath + "JsonData.Json");
+        FileInfo file = new FileInfo(Path.Combine(Application.persistentDataPath, "JsonData.Json"));
 
 
 

@@ -267,8 +267,9 @@ public class SphereMovement : MonoBehaviour
             }
             else
             {
-                // Resets to a small push toward the surface so the ball stays grounded.
-                moveDirection = Vector3.down;
+                // Resets to a small push toward the surface so the ball stays grounded; gravityDir
+                // points it up for blue.
+                moveDirection = Vector3.down * sphereType[curType].gravityDir;
                 Debug.LogError("到地面了");
             }
 

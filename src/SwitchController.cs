@@ -73,6 +73,8 @@ public class SwitchController : MonoBehaviour
     {
         // Restores normal time, since the menu, hint and success screens set timeScale to 0.
         Time.timeScale = 1.0f;
+        // The static flag outlives a restart or exit made while a switch was open.
+        isSwithing = false;
         sphereList = new List<SpaceSphere>();
         // transform.Find returns null when there is no child named "Prompt", and reading
         // .gameObject then throws, which lands in the catch and leaves isPrompt false.
@@ -93,13 +95,13 @@ public class SwitchController : MonoBehaviour
     void Update()
     {
         ProcessController();
-        // Each frame adds |angle|*dt until 90 degrees are reached; the last step can overshoot,
-        // e.g. at 30 fps 100/30≈3.33 per frame gives 27 steps, reaching about 90.0, so the final
-        // angle may be a little past 90.
+        // Each frame adds |angle|*dt until 90 degrees are reached; the last step is cut short so
+        // that every turn is exactly 90 degrees.
         if (curAngle < 90)
         {
-            curAngle += Mathf.Abs(angle * Time.deltaTime);
-            transform.RotateAround(Vector3.zero, Vector3.up, angle * Time.deltaTime);
+            float step = Mathf.Min(Mathf.Abs(angle * Time.deltaTime), 90 - curAngle);
+            curAngle += step;
+            transform.RotateAround(Vector3.zero, Vector3.up, angle < 0 ? -step : step);
         }
         else
         {
@@ -520,7 +522,7 @@ public class SwitchController : MonoBehaviour
 
                     for (int j = 0; j < launchPos.Length; j++)
                     {
-                        Vector3 dir = sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j] - sphereList[i].sphere.transform.position + launchPos[j];
+                        Vector3 dir = sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j] - (sphereList[i].sphere.transform.position + launchPos[j]);
                         dir = dir.normalized;
                         if (LuanchRaycast(sphereList[i].sphere.transform.position + launchPos[j] + dir, sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j]))
                         {
@@ -552,7 +554,7 @@ public class SwitchController : MonoBehaviour
 
                     for (int j = 0; j < launchPos.Length; j++)
                     {
-                        Vector3 dir = sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j] - sphereList[i].sphere.transform.position + launchPos[j];
+                        Vector3 dir = sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j] - (sphereList[i].sphere.transform.position + launchPos[j]);
                         dir = dir.normalized;
                         if (LuanchRaycast(sphereList[i].sphere.transform.position + launchPos[j] + dir, sphereList[(i + 2) % 4].sphere.transform.position + launchPos[j]))
                         {

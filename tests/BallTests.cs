@@ -74,6 +74,19 @@ public class BallTests : Play
     }
 
     [Fact]
+    public void B3_BlueRollingOffTheCeilingFallsUpAtOnce()
+    {
+        Start(2);
+        Do("run 40");
+        Hold("rightBtn", 23);
+        Switch("D");
+        Do("run 110", "press Canvas/GamePanel/rightBtn");
+        float rested = Ball.localPosition.y;
+        RunUntil(() => Ball.localPosition.z < -23 || Ball.localPosition.y < rested);
+        Assert.True(Ball.localPosition.y > rested);
+    }
+
+    [Fact]
     public void B4_ConeKillsFadesToGreyAndRespawns()
     {
         Start(2);
@@ -108,6 +121,11 @@ public class BallTests : Play
         Assert.False(Obj("Canvas/SucessPanel").activeSelf);
         Do("run 20");
         Assert.True(Obj("Canvas/SucessPanel").activeSelf);
+        // Replaying an earlier level keeps the higher level saved.
+        Do("click Canvas/SucessPanel/mainBtn", "run 1", "click Canvas/MainPanel/startBtn", "click Canvas/LevelPanel/levelBtn2", "run 1");
+        Do("press Canvas/GamePanel/rightBtn");
+        RunUntil(() => Obj("Canvas/SucessPanel").activeSelf);
+        Assert.Equal("{\"curMaxLevel\":4}", File.ReadAllText(SaveFile));
     }
 
     [Fact]

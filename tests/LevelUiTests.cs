@@ -1,3 +1,4 @@
+using Cinemachine;
 using UnityEngine;
 using Xunit;
 
@@ -22,9 +23,13 @@ public class LevelUiTests : Play
     {
         Start(2);
         GameObject world = Obj("World");
+        Do("run 40", "click Canvas/GamePanel/tapBtn", "run 70");
         Do("click Canvas/GamePanel/menuBtn", "click Canvas/MenuPanel/restartBtn", "run 2");
         Assert.Equal(2, Scene);
         Assert.NotSame(world, Obj("World"));
+        // Restarted during a switch: the new level starts with the switch closed.
+        Do("run 40", "click Canvas/GamePanel/tapBtn");
+        Assert.Equal(11, Get<CinemachineVirtualCamera>("SwitchCam").Priority);
         Do("click Canvas/GamePanel/menuBtn", "click Canvas/MenuPanel/mainBtn", "run 1");
         Assert.Equal(0, Scene);
         Assert.Equal(1, Time.timeScale);
