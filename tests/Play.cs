@@ -19,7 +19,6 @@ public abstract class Play
     protected void Start(int scene, string save = null)
     {
         Console.SetError(TextWriter.Null);
-        SwitchController.isSwithing = false;
         SphereMovement.isDeading = false;
         TapBtnDown.istapBtnDown = false;
         JumpBtnDwon.isjumpBtnDown = false;
