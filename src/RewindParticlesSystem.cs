@@ -44,7 +44,7 @@ public class RewindParticlesSystem : MonoBehaviour
 
         for (int i = particleSystems.Length - 1; i >= 0; --i)
         {
-            bool foo = particleSystems[i].useAutoRandomSeed;
+            bool useAutoRandomSeed = particleSystems[i].useAutoRandomSeed;
             // The random seed is fixed while simulating so each re-run gives the same particles;
             // the old setting is restored after.
             particleSystems[i].useAutoRandomSeed = false;
@@ -56,7 +56,7 @@ public class RewindParticlesSystem : MonoBehaviour
             simulationTimes[i] -= deltaTime * particleSystems[i].main.simulationSpeed * simulationSpeedScale;
             float spTime = startTime + simulationTimes[i];
             particleSystems[i].Simulate(spTime, false, false);
-            particleSystems[i].useAutoRandomSeed = foo;
+            particleSystems[i].useAutoRandomSeed = useAutoRandomSeed;
             // Once time passes zero the system is cleared and stays empty.
             if (spTime < 0.0f)
             {
