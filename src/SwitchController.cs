@@ -49,8 +49,8 @@ public class SwitchController : MonoBehaviour
     public static bool isSwithing;
     // 切换旋转完毕
     private bool isRotation;
-    // 可以选择切换
-    private bool isCanSwitch;
+    // 选择的空间有障碍物
+    private bool isInCollision;
     // 现在所在的空间
     private int curSpace;
     // 选择的空间
@@ -158,7 +158,7 @@ public class SwitchController : MonoBehaviour
         {
             // Opening or closing a switch needs the ball on the ground and the selected copy not
             // blocked.
-            if (sphere.IsGround() >= 2 && !isCanSwitch)
+            if (sphere.IsGround() >= 2 && !isInCollision)
             {
                 // Clears the shared press flag so one press toggles only once.
                 TapBtnDown.istapBtnDown = false;
@@ -214,7 +214,7 @@ public class SwitchController : MonoBehaviour
                 }
                 // Must run after any change to selectSpace so the blocked flag and button colour
                 // match the newly selected copy.
-                isCanSwitch = sphereList[selectSpace].isInCollision;
+                isInCollision = sphereList[selectSpace].isInCollision;
                 // Sends, e.g., "False1", which UIManager.SetRightSwitchColor parses into a colour.
                 canvas.SendMessage("SetRightSwitchColor", sphereList[selectSpace].isInCollision.ToString() + sphereList[selectSpace].sphereType.ToString());
             }
@@ -253,7 +253,7 @@ public class SwitchController : MonoBehaviour
             switchCam.Priority = 9;
             curtime = 0;
             switchCam.GetComponent<Camera>().enabled = false;
-            // Leaving on a blocked copy is prevented earlier by the isCanSwitch check, so curSpace
+            // Leaving on a blocked copy is prevented earlier by the isInCollision check, so curSpace
             // only takes reachable indices.
             curSpace = selectSpace;
             // 设置切换UI按键
