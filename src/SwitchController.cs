@@ -25,7 +25,7 @@ public class SwitchController : MonoBehaviour
     private int promptSteps = 1;
 
     [Header("材质")]
-    public Material[] WallMatArray = new Material[2];
+    public Material[] WallMatArray = new Material[wallCount];
     public const int wallCount = 2;
     public Material BackGroundMat;
     public Material ArrowMat;
