@@ -333,11 +333,8 @@ public class SwitchController : MonoBehaviour
             sphereList[1].sphere.SetActive(false);
             sphereList[3].sphere.SetActive(false);
         }
-        Vector3 arrow;
-        arrow = new Vector3(offsetX + sphereList[0].sphere.transform.localPosition.x, sphereList[0].sphere.transform.localPosition.y - offsetY, arrow1.transform.localPosition.z);
-        arrow1.transform.localPosition = arrow;
-        arrow = new Vector3(arrow2.transform.localPosition.x, sphereList[1].sphere.transform.localPosition.y - offsetY, -offsetX + sphereList[1].sphere.transform.localPosition.z);
-        arrow2.transform.localPosition = arrow;
+        arrow1.transform.localPosition = new Vector3(offsetX + sphereList[0].sphere.transform.localPosition.x, sphereList[0].sphere.transform.localPosition.y - offsetY, arrow1.transform.localPosition.z);
+        arrow2.transform.localPosition = new Vector3(arrow2.transform.localPosition.x, sphereList[1].sphere.transform.localPosition.y - offsetY, -offsetX + sphereList[1].sphere.transform.localPosition.z);
         //设置其他空间的类型
         for (int i = 0; i < sphereList.Count; i++)
         {
