@@ -297,7 +297,7 @@ public class SphereMovement : MonoBehaviour
         // it.
         if (curType == 2)//蓝球向上
         {
-            temp.y = Mathf.Abs(temp.y); ;
+            temp.y = Mathf.Abs(temp.y);
             transform.Find("endPos").localPosition = temp;
             transform.Find("headPos").localPosition = -temp;
         }
