@@ -175,12 +175,12 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// 切换按钮颜色
     /// </summary>
-    /// <param name="canSwitch">有没有障碍物与类型</param>
-    public void SetRightSwitchColor(string canSwitch)
+    /// <param name="collisionAndType">有没有障碍物与类型</param>
+    public void SetRightSwitchColor(string collisionAndType)
     {
         // Parameter is the blocked flag followed by the type, e.g. "False2"; any "True…" value
         // greys out and disables the button.
-        if (canSwitch == "False" + "0")
+        if (collisionAndType == "False" + "0")
         {
             tapBtn.interactable = true;
             // Two channels divide by 225 rather than 255, so those values come out slightly
@@ -188,13 +188,13 @@ public class UIManager : MonoBehaviour
             tapBtn.GetComponent<Image>().color = new Color(255.0f / 255, 58.0f / 225, 66.0f / 225);
             return;
         }
-        if (canSwitch == "False" + "1")
+        if (collisionAndType == "False" + "1")
         {
             tapBtn.interactable = true;
             tapBtn.GetComponent<Image>().color = new Color(102.0f / 255, 255.0f / 255, 102.0f / 255);
             return;
         }
-        if (canSwitch == "False" + "2")
+        if (collisionAndType == "False" + "2")
         {
             tapBtn.interactable = true;
             tapBtn.GetComponent<Image>().color = new Color(0.0f, 194.0f / 225, 1.0f);
